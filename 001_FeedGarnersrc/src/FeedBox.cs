@@ -3,6 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
 using Qios.DevSuite.Components;
+using FormAction = FeedGarner.src.FeedGarner.FormAction;
 
 namespace FeedGarner.src
 {

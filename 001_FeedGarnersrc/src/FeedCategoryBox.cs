@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using Qios.DevSuite.Components;
+using FormAction = FeedGarner.src.FeedGarner.FormAction;
 
 namespace FeedGarner.src
 {

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Qios.DevSuite.Components;
+using FormAction = FeedGarner.src.FeedGarner.FormAction;
 
 
 namespace FeedGarner.src
@@ -300,8 +301,16 @@ namespace FeedGarner.src
                 // to persist.
                 FeedCategoryMapper.Save(tocategory);
             }
+            else
+            {
+                // "Delete associated feeds too": each feed goes with its items.
+                foreach(Feed feed in FeedMapper.Find(this.category))
+                {
+                    FeedMapper.Delete(feed);
+                }
+            }
 
-            // Runs in both branches, after any feeds have been moved.
+            // Runs in both branches, after any feeds have been moved or deleted.
             FeedCategoryMapper.Delete(this.category);
 
             // Deletion always reports success, so the error icon is never shown for Delete.

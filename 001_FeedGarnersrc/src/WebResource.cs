@@ -2,7 +2,6 @@ namespace FeedGarner.src
 {
 	using System.Net;
 	using System.IO;
-	using FeedGarner;
 
 	public class WebResource
 	{

@@ -378,6 +378,100 @@ namespace IEControl
 		}
 	}
 
+	// Web Browser Before Navigate 2 Event
+	public class BrowserBeforeNavigate2Event : System.ComponentModel.CancelEventArgs 
+	{
+		public object pDisp;
+		public string url;
+		public object flags;
+		public object targetFrameName;
+		public object postData;
+		public object headers;
+
+		public BrowserBeforeNavigate2Event(object pDisp, object uRL, object flags, object targetFrameName, object postData, object headers, bool cancel) : base (cancel) 
+		{
+			this.pDisp = pDisp;
+			// Same cast rule as the document complete event: a non-string value throws, null stays
+			// null.
+			this.url = (string)uRL;
+			this.flags = flags;
+			this.targetFrameName = targetFrameName;
+			this.postData = postData;
+			this.headers = headers;
+		}
+	}
+
+	// Web Browser Client To Host Window Event
+	public class BrowserClientToHostWindowEvent : EventArgs 
+	{
+		public int cX;
+		public int cY;
+
+		public BrowserClientToHostWindowEvent(int cX, int cY) 
+		{
+			this.cX = cX;
+			this.cY = cY;
+		}
+	}
+
+	// Web Browser Command State Change Event
+	public class BrowserCommandStateChangeEvent : EventArgs 
+	{
+		public int command;
+		public bool enable;
+
+		public BrowserCommandStateChangeEvent(int command, bool enable) 
+		{
+			this.command = command;
+			this.enable = enable;
+		}
+	}
+
+	// Web Browser Navigate Error Event
+	public class BrowserNavigateErrorEvent : System.ComponentModel.CancelEventArgs 
+	{
+		public object pDisp;
+		public object uRL;
+		public object frame;
+		public object statusCode;
+
+		public BrowserNavigateErrorEvent(object pDisp, object uRL, object frame, object statusCode, bool cancel) : base (cancel) 
+		{
+			this.pDisp = pDisp;
+			this.uRL = uRL;
+			this.frame = frame;
+			this.statusCode = statusCode;
+		}
+	}
+
+	// Web Browser Progress Change Event
+	public class BrowserProgressChangeEvent : EventArgs 
+	{
+		public int progress;
+		public int progressMax;
+
+		public BrowserProgressChangeEvent(int progress, int progressMax) 
+		{
+			this.progress = progress;
+			this.progressMax = progressMax;
+		}
+	}
+
+	// Web Browser Update Page Status Event
+	public class BrowserUpdatePageStatusEvent : EventArgs 
+	{
+		public object pDisp;
+		public object nPage;
+		public object fDone;
+
+		public BrowserUpdatePageStatusEvent(object pDisp, object nPage, object fDone) 
+		{
+			this.pDisp = pDisp;
+			this.nPage = nPage;
+			this.fDone = fDone;
+		}
+	}
+
 	// Web Browser Navigate Event Handler
 	public delegate void BrowserBeforeNavigate2EventHandler(object sender , BrowserBeforeNavigate2Event e);
 	// Web Browser Client To Host Window Event Handler
