@@ -11,7 +11,7 @@ namespace FeedGarner.src
 	/// List of the feeds in the chosen category. Index 0 always holds a summary string, not a Feed,
 	/// so every cast of an item to Feed must skip index 0.
 	/// </summary>
-	public class FeedBox : ListBox
+	public class FeedBox : SelectionListBox
 	{
 		private const string AllFeedsFormat = "All ({0} Feeds)";
 

@@ -10,7 +10,7 @@ namespace FeedGarner.src
 	/// List of feed categories. Index 0 always holds a summary string, not a FeedCategory, so casts
 	/// must skip it.
 	/// </summary>
-	public class FeedCategoryBox : ListBox
+	public class FeedCategoryBox : SelectionListBox
 	{
 		private const string AllCategoriesFormat = "All ({0} Categories)";
 

@@ -9,7 +9,7 @@ namespace FeedGarner.src
 	/// <summary>
 	/// The FeedItemBox class
 	/// </summary>
-	public class FeedItemBox : ListBox
+	public class FeedItemBox : SelectionListBox
 	{
 		/// <summary>
 		/// Row 0 always holds this count string, not a FeedItem.
