@@ -23,7 +23,7 @@ namespace FeedGarner.src
         {
             this.InitializeComponent();
 
-            Version version = new Version(Application.ProductVersion);
+            Version version = typeof(AboutForm).Assembly.GetName().Version;
             this.Text = string.Format(FeedGarner.AboutFormTextFormat, Application.ProductName, version.Major, version.Minor);
             this.aboutLabel.Text = this.Text;
         }

@@ -167,6 +167,18 @@ namespace FeedGarner.Tests
 		}
 
 		[Fact]
+		public void AboutNamesTheProductAndTheMajorAndMinorVersion()
+		{
+			MainForm main = Start(false);
+			string title = null;
+			ClickWhenShown<AboutForm>("okButton", form => title = form.Text);
+
+			((ToolStripMenuItem)main.MainMenuStrip.Items[3]).DropDownItems[0].PerformClick();
+
+			Assert.Equal("About FeedGarner 1.0", title);
+		}
+
+		[Fact]
 		public void ClosingWithCleanupOnCompactsTheDatabaseAndKeepsABackup()
 		{
 			Feed feed = AddFeed("Subscribed Feeds", "http://a.invalid/feed");

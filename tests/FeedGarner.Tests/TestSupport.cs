@@ -89,8 +89,8 @@ namespace FeedGarner.Tests
 			return condition();
 		}
 
-		/// <summary>Clicks the named button of the next form of type T that opens.</summary>
-		protected static void ClickWhenShown<T>(string buttonName) where T : Form
+		/// <summary>Clicks the named button of the next form of type T that opens, after seen.</summary>
+		protected static void ClickWhenShown<T>(string buttonName, Action<T> seen = null) where T : Form
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 50;
@@ -99,6 +99,7 @@ namespace FeedGarner.Tests
 				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
 				if (form == null) return;
 				timer.Dispose();
+				if (seen != null) seen(form);
 				((Button)Find(form, buttonName)).PerformClick();
 			};
 			timer.Start();
