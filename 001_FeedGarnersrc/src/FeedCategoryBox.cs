@@ -177,6 +177,8 @@ namespace FeedGarner.src
 				// Remove the category from the items collection
 				this.Items.Remove(category);
 				Sort(index);
+				// The scheduler is rebuilt so it no longer updates, and so stores again, deleted feeds.
+				mainForm.Scheduler.Initialise();
 			}
 			feedCategoryForm.Dispose();
 		}

@@ -110,7 +110,6 @@ namespace FeedGarner.src
 
             // okButton
             this.okButton.BackColor    = SystemColors.Control;
-            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.okButton.FlatStyle    = FlatStyle.System;
             this.okButton.Font         = new Font("Verdana", 8.25F, FontStyle.Regular, GraphicsUnit.Point, (byte) 0);
             this.okButton.Location     = new Point(159, 148);

@@ -21,6 +21,32 @@ namespace FeedGarner.Tests
 			((Button)Find(form, buttonName)).PerformClick();
 		}
 
+		/// <summary>Shows the dialog, enters the text and clicks OK; tells whether it stayed open.</summary>
+		private static bool StaysOpenOnOk(Form dialog, string textBoxName, string text)
+		{
+			bool open = false;
+			int ticks = 0;
+			Timer timer = new Timer();
+			timer.Tick += delegate
+			{
+				if (++ticks == 1)
+				{
+					Find(dialog, textBoxName).Text = text;
+					Click(dialog, "okButton");
+				}
+				else
+				{
+					open = true;
+					timer.Stop();
+					Click(dialog, "cancelButton");
+				}
+			};
+			timer.Start();
+			dialog.ShowDialog();
+			timer.Dispose();
+			return open;
+		}
+
 		private static string[] FeedTitles()
 		{
 			return FeedMapper.Find(null).Cast<Feed>().Select(f => f.Title).ToArray();
@@ -31,12 +57,7 @@ namespace FeedGarner.Tests
 		{
 			FeedCategoryMapper.Create("News");
 			foreach (string refused in new[] { "", "News" })
-			{
-				FeedCategoryForm add = Open(new FeedCategoryForm(FormAction.Add, new FeedCategory()));
-				Find(add, "nameTextBox").Text = refused;
-				Click(add, "okButton");
-				Assert.Equal(DialogResult.None, add.DialogResult);
-			}
+				Assert.True(StaysOpenOnOk(new FeedCategoryForm(FormAction.Add, new FeedCategory()), "nameTextBox", refused));
 			Assert.Single(FeedCategoryMapper.Find(null));
 
 			FeedCategoryForm form = Open(new FeedCategoryForm(FormAction.Add, new FeedCategory()));
@@ -52,28 +73,22 @@ namespace FeedGarner.Tests
 		}
 
 		[Fact]
-		public void DeletingACategoryMovesItsFeedsWithTheirUnreadCountOrDeletesThemWithTheirItems()
+		public void DeletingACategoryMovesItsFeedsWithTheirUnreadCount()
 		{
 			Feed moved = AddFeed("Old", "http://a.invalid/moved");
 			AddItem(moved, "moved item", "text", DateTime.Now);
-			Feed deleted = AddFeed("Doomed", "http://a.invalid/deleted");
-			AddItem(deleted, "deleted item", "text", DateTime.Now);
+			FeedCategoryMapper.Create("Another");
 			FeedCategory target = FeedCategoryMapper.Create("Target");
 
 			FeedCategoryForm form = Open(new FeedCategoryForm(FormAction.Delete, moved.Category));
 			((ComboBox)Find(form, "categoryComboBox")).SelectedItem = target;
 			Click(form, "okButton");
-			Assert.Same(target, moved.Category);
-			Assert.Equal(1, target.Unread);
-
-			form = Open(new FeedCategoryForm(FormAction.Delete, deleted.Category));
-			((RadioButton)Find(form, "deleteRadioButton")).Checked = true;
-			Click(form, "okButton");
 			Restart();
 
-			Assert.Equal(new[] { "Target" }, FeedCategoryMapper.Find(null).Cast<FeedCategory>().Select(c => c.Name));
-			Assert.Equal(new[] { "http://a.invalid/moved" }, FeedMapper.Find(null).Cast<Feed>().Select(f => f.Link));
-			Assert.Equal(new[] { "moved item" }, FeedItemMapper.Find((FeedCategory)null).Cast<FeedItem>().Select(i => i.Title));
+			Assert.Equal(new[] { "Another", "Target" }, FeedCategoryMapper.Find(null).Cast<FeedCategory>().Select(c => c.Name));
+			Feed feed = (Feed)FeedMapper.Find(null)[0];
+			Assert.Equal(new object[] { "Target", 1 }, new object[] { feed.Category.Name, feed.Category.Unread });
+			Assert.Equal(new[] { "moved item" }, FeedItemMapper.Find(feed).Cast<FeedItem>().Select(i => i.Title));
 		}
 
 		[Fact]
@@ -102,12 +117,7 @@ namespace FeedGarner.Tests
 		{
 			AddFeed("Subscribed Feeds", "http://a.invalid/feed");
 			foreach (string address in new[] { " ", "http://a.invalid/feed" })
-			{
-				FeedForm form = Open(new FeedForm(FormAction.Add, new Feed()));
-				Find(form, "linkTextBox").Text = address;
-				Click(form, "okButton");
-				Assert.Equal(DialogResult.None, form.DialogResult);
-			}
+				Assert.True(StaysOpenOnOk(new FeedForm(FormAction.Add, new Feed()), "linkTextBox", address));
 			Assert.Single(FeedMapper.Find(null));
 		}
 

@@ -124,6 +124,28 @@ namespace FeedGarner.Tests
 		}
 
 		[Fact]
+		public void DeletingACategoryWithItsFeedsLeavesNoneStoredOrUpdated()
+		{
+			server.Pages["two.xml"] = string.Format(Rss, "two.xml");
+			AddFeed("Other", server.Root + "two.xml");
+			Feed doomed = ServeFeed("one.xml");
+			AddItem(doomed, "old item", "text", DateTime.Now);
+			MainForm main = Start(false);
+			main.CategoryBox.SetSelected(2, true);
+			ClickWhenShown<FeedCategoryForm>("okButton", form => ((RadioButton)Find(form, "deleteRadioButton")).Checked = true);
+
+			main.CategoryBox.ContextMenuStrip.Items[3].PerformClick();
+			((ToolStripMenuItem)main.MainMenuStrip.Items[1]).DropDownItems[0].PerformClick();
+			Assert.True(WaitFor(() => main.FeedStatusBarPanel.Text == "two.xml updated"));
+			Restart();
+
+			Assert.Equal(new[] { "/two.xml" }, server.Requests);
+			Assert.Equal(new[] { "Other" }, FeedCategoryMapper.Find(null).Cast<FeedCategory>().Select(c => c.Name));
+			Assert.Equal(new[] { "two.xml" }, FeedMapper.Find(null).Cast<Feed>().Select(f => f.Title));
+			Assert.Equal(new[] { "two.xml item" }, FeedItemMapper.Find((FeedCategory)null).Cast<FeedItem>().Select(i => i.Title));
+		}
+
+		[Fact]
 		public void AllFeedsAreUpdatedAtStartUpWhenThatSettingIsOn()
 		{
 			Feed one = ServeFeed("one.xml");
