@@ -63,6 +63,23 @@ namespace FeedGarner.Tests
 		}
 
 		[Fact]
+		public void AFeedAddedFromTheToolbarIsListedAtOnce()
+		{
+			MainForm main = Start(false);
+			Settings.GetSettings.Autodiscover = false;
+			main.CategoryBox.SetSelected(1, true);
+			ClickWhenShown<FeedForm>("okButton", form =>
+			{
+				Find(form, "linkTextBox").Text = "http://a.invalid/feed";
+				Find(form, "titleTextBox").Text = "My feed";
+			});
+
+			((ToolStripSplitButton)((ToolStrip)Find(main, "toolBar")).Items[0]).PerformButtonClick();
+
+			Assert.Equal(new[] { "All (1 Feeds)", "My feed" }, main.FeedBox.Items.Cast<object>().Select(o => o.ToString()));
+		}
+
+		[Fact]
 		public void UpdatingTheChosenFeedListsItsNewItemsAndSaysSoInTheStatusBar()
 		{
 			Feed feed = ServeFeed("one.xml");
