@@ -17,6 +17,7 @@ namespace FeedGarner.src
 		private int spanTime;
 		private DateTime startTime;
 		private bool scheduling;
+		private bool shutdown;
 
 		/// <summary>
 		/// Creates a scheduler.
@@ -38,7 +39,19 @@ namespace FeedGarner.src
 		private void OnTimerTick(object ignore)
 		{
 			// The update runs on the thread pool for the feed at feedIndex when the tick fires.
-			if (feedList.Count > 0) ThreadPool.QueueUserWorkItem(new WaitCallback(Execute), feedList[feedIndex]);
+			if (feedList.Count > 0) ThreadPool.QueueUserWorkItem(new WaitCallback(Run), feedList[feedIndex]);
+		}
+
+		/// <summary>
+		/// Executes <see cref="Execute"/> unless the scheduler was shut down; Shutdown waits for it.
+		/// </summary>
+		/// <param name="feedObject">The feed to update.</param>
+		private void Run(object feedObject)
+		{
+			lock (this)
+			{
+				if (!shutdown) Execute(feedObject);
+			}
 		}
 
 		/// <summary>
@@ -58,8 +71,13 @@ namespace FeedGarner.src
 		/// </summary>
 		public void Shutdown()
 		{
-			timer.Change(Timeout.Infinite, Timeout.Infinite);
-			timer.Dispose();
+			// Set first, so that the update holding the lock is the last one.
+			shutdown = true;
+			lock (this) lock (timer)
+			{
+				timer.Change(Timeout.Infinite, Timeout.Infinite);
+				timer.Dispose();
+			}
 		}
 
 		/// <summary>
@@ -79,7 +97,7 @@ namespace FeedGarner.src
 		public void Stop()
 		{
 			scheduling = false;
-			timer.Change(Timeout.Infinite, Timeout.Infinite);
+			lock (timer) if (!shutdown) timer.Change(Timeout.Infinite, Timeout.Infinite);
 		}
 
 		/// <summary>
@@ -106,7 +124,7 @@ namespace FeedGarner.src
 			{
 				// Feeds are matched by Link, not by reference.
 				set = (feedObject != null && ((Feed) feedObject).Link == f.Link);
-				if (feedObject == null || set) Execute(f);
+				if (feedObject == null || set) Run(f);
 				if (set) break;
 			}
 
@@ -136,7 +154,7 @@ namespace FeedGarner.src
 				interval = Math.Max(interval / 2, (int) ((spanTime - (runMs * feedList.Count / feedIndex)) / (feedList.Count - feedIndex)));
 			}
 			
-			timer.Change(interval, Timeout.Infinite);
+			lock (timer) if (!shutdown) timer.Change(interval, Timeout.Infinite);
 		}
 
 		/// <summary>
@@ -152,15 +170,16 @@ namespace FeedGarner.src
 			DatabaseManager.Commit();
 
 			// For index 0 or the updated feed, the item list is repopulated. Otherwise only the
-			// feed and category boxes are redrawn.
+			// feed and category boxes are redrawn. Both run on the form's thread; BeginInvoke does not
+			// wait for it, which Shutdown may be holding while it waits for this update.
 			if (form.FeedBox.SelectedIndex == 0 || feed == (Feed) form.FeedBox.SelectedItem)
 			{
-				form.ItemBox.Populate();
+				form.BeginInvoke(new System.Windows.Forms.MethodInvoker(form.ItemBox.Populate));
 			}
 			else
 			{
-				form.FeedBox.Refresh();
-				form.CategoryBox.Refresh();
+				form.BeginInvoke(new System.Windows.Forms.MethodInvoker(form.FeedBox.Refresh));
+				form.BeginInvoke(new System.Windows.Forms.MethodInvoker(form.CategoryBox.Refresh));
 			}
 
 			form.FeedStatusBarPanel.Text = String.Format("{0} updated", feed.Title);

@@ -85,10 +85,13 @@ namespace FeedGarner.Tests
 			Feed feed = ServeFeed("one.xml");
 			MainForm main = Start(false);
 			main.FeedBox.SetSelected(1, true);
+			bool redrawnElsewhere = false;
+			main.ItemBox.Invalidated += delegate { redrawnElsewhere |= main.ItemBox.InvokeRequired; };
 			main.OnEditUpdateFeed();
 
 			Assert.True(WaitFor(() => main.FeedStatusBarPanel.Text == "one.xml updated"));
 			Assert.True(WaitFor(() => main.ItemBox.Items.Count == 2));
+			Assert.False(redrawnElsewhere);
 			Assert.Equal("one.xml (1)", main.FeedBox.Items[1].ToString());
 			Assert.Equal("Subscribed Feeds (1)", main.CategoryBox.Items[1].ToString());
 		}
