@@ -141,13 +141,16 @@ namespace FeedGarner.src
 		/// <returns></returns>
 		private bool ProcessItemElement()
 		{
-			// A start tag opens a new item. At the closing tag, an item not yet stored is marked
-			// unread and its description and enclosures are saved.
+			// A start tag opens a new item and drops the last item's description and enclosures.
+			// At the closing tag, an item not yet stored is marked unread and its description and
+			// enclosures are saved.
 			if (reader.NodeType == XmlNodeType.Element)
 			{
 				itemElement = true;
 				item = new FeedItem();
 				item.Feed = feed;
+				description = null;
+				enclosureList.Clear();
 			}
 			else if (!FeedItemMapper.Exists(item))
 			{
@@ -160,9 +163,6 @@ namespace FeedGarner.src
 					// Each enclosure is saved before its download is started.
 					enclosure.Download();
 				}
-
-				description = null;
-				enclosureList.Clear();
 			}
 
 			return reader.Read();
@@ -199,8 +199,10 @@ namespace FeedGarner.src
 		/// <returns></returns>
 		private bool ProcessLinkElement()
 		{
+			// An Atom link names its address in href; an RSS link holds it as text.
+			string href = reader.GetAttribute("href");
 			string link = reader.ReadElementString().Trim();
-			if (itemElement) item.Link = link;
+			if (itemElement) item.Link = (href != null) ? href : link;
 			return true;
 		}
 

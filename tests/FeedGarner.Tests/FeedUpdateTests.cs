@@ -62,6 +62,7 @@ namespace FeedGarner.Tests
 			Assert.Equal(new[] { "Newer", "Older" }, items.Select(i => i.Title));
 			Assert.All(items, i => Assert.True(i.IsStatusSet(FeedItemStatus.Unread)));
 			Assert.Equal(new DateTime(2026, 12, 14, 7, 0, 0), items[0].PubDate.ToUniversalTime());
+			Assert.Equal("http://a.invalid/1", items[1].Link);
 			Assert.Equal("<b>first</b>", FeedItemDescriptionMapper.Find(items[1]).Description.Replace(" xmlns=\"http://www.w3.org/1999/xhtml\"", ""));
 		}
 
@@ -87,17 +88,25 @@ namespace FeedGarner.Tests
 		}
 
 		[Fact]
-		public void AnEnclosureIsStoredAndDownloadedUnderTheFeedsTitle()
+		public void AnEnclosureIsStoredAndDownloadedOnceUnderTheFeedsTitle()
 		{
-			server.Pages["feed.xml"] = "<rss><channel><title>My: Show</title><item><title>Episode</title>"
-				+ "<enclosure url=\"" + server.Root + "ep1.mp3\" length=\"5\" type=\"audio/mpeg\"/></item></channel></rss>";
+			string episode = "<item><title>Episode</title><description>first</description>"
+				+ "<enclosure url=\"" + server.Root + "ep1.mp3\" length=\"5\" type=\"audio/mpeg\"/></item>";
+			server.Pages["feed.xml"] = "<rss><channel><title>My: Show</title>" + episode + "</channel></rss>";
 			server.Pages["ep1.mp3"] = "sound";
 
 			Feed feed = Update(AddFeed("Podcasts", server.Root + "feed.xml"));
+			// A new item after the stored one.
+			server.Pages["feed.xml"] = "<rss><channel><title>My: Show</title>" + episode + "<item><title>Next</title><description>its own</description></item></channel></rss>";
+			Update(feed);
 
 			Enclosure enclosure = (Enclosure)EnclosureMapper.Find(feed).Cast<object>().Single();
 			Assert.Equal("Episode", enclosure.Item.Title);
 			Assert.Equal("sound", File.ReadAllText(Path.Combine(Folder, "Podcasts", "My_ Show", "ep1.mp3")));
+			Assert.Single(server.Requests, "/ep1.mp3");
+			FeedItem[] items = FeedItemMapper.Find(feed).Cast<FeedItem>().OrderBy(i => i.Title).ToArray();
+			Assert.Equal(new[] { "Episode", "Next" }, items.Select(i => i.Title));
+			Assert.Equal("its own", FeedItemDescriptionMapper.Find(items[1]).Description);
 		}
 
 		[Fact]
