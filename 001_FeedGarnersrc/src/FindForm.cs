@@ -142,11 +142,15 @@ namespace FeedGarner.src
             this.itemBox.Items.Clear();
             foreach(FeedItem item in items)
             {
-                this.itemBox.Items.Add(item);
+                // Deleted items stay stored until the cleanup, but no list shows them.
+                if(!item.IsStatusSet(FeedItemStatus.Deleted))
+                {
+                    this.itemBox.Items.Add(item);
+                }
             }
             this.itemBox.EndUpdate();
 
-            this.resultLabel.Text = string.Format(FeedGarner.FindResultFormat, items.Count);
+            this.resultLabel.Text = string.Format(FeedGarner.FindResultFormat, this.itemBox.Items.Count);
         }
 
 

@@ -154,6 +154,7 @@ namespace FeedGarner.Tests
 			AddItem(feed, "Apple pie", "with Cinnamon", new DateTime(2020, 1, 1));
 			AddItem(feed, "Apple tart", "no spice", new DateTime(2020, 1, 2));
 			AddItem(feed, "Pear", "apple and cinnamon", new DateTime(2020, 1, 3));
+			AddItem(feed, "Deleted apple", "cinnamon", new DateTime(2020, 1, 4)).SetStatus(FeedItemStatus.Deleted);
 			MainForm main = new MainForm();
 			FindForm form = Open(new FindForm(main));
 			ListBox found = (ListBox)Find(form, "itemBox");
