@@ -344,11 +344,8 @@ namespace Qios.DevSuite.Components
 
 	public class QColorSchemeColor
 	{
-		private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-
 		public void SetColor(string scheme, Color color, bool fireChangeEvent)
 		{
-			colors[scheme] = color;
 		}
 	}
 

@@ -30,7 +30,6 @@ namespace SHDocVw
 	public class WebBrowser : TextBox
 	{
 		private DWebBrowserEvents2 events = null;
-		private string locationURL = string.Empty;
 		private string documentHtml = string.Empty;
 
 		/// <summary>
@@ -42,11 +41,6 @@ namespace SHDocVw
 			this.Multiline = true;
 			this.ReadOnly = true;
 			this.ScrollBars = ScrollBars.Both;
-		}
-
-		public string LocationURL
-		{
-			get { return this.locationURL; }
 		}
 
 		/// <summary>
@@ -64,7 +58,7 @@ namespace SHDocVw
 
 		/// <summary>
 		/// Any url opens an empty document at once; if a BeforeNavigate2 handler cancels, the
-		/// location and document stay as they were.
+		/// document stays as it was.
 		/// </summary>
 		public void Navigate(string url)
 		{
@@ -75,7 +69,6 @@ namespace SHDocVw
 			if (cancel)
 				return;
 
-			this.locationURL = url;
 			this.DocumentHtml = string.Empty;
 			if (events != null)
 			{

@@ -1,3 +1,4 @@
+// Part of the stand-in for the db4o object database (see Db4o.cs): the object container.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,3 +1,4 @@
+// Part of the stand-in for the db4o object database (see Db4o.cs): queries and evaluations.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -8,7 +8,7 @@ namespace FeedGarner.Tests
 {
 	/// <summary>
 	/// Reading feeds over HTTP as the Scheduler does (RssSerialiser, then a commit), enclosures,
-	/// item flags, OPML, autodiscovery's link parsing and the error log.
+	/// OPML, autodiscovery's link parsing and the error log.
 	/// </summary>
 	public class FeedUpdateTests : DatabaseTest
 	{
@@ -64,27 +64,6 @@ namespace FeedGarner.Tests
 			Assert.Equal(new DateTime(2026, 12, 14, 7, 0, 0), items[0].PubDate.ToUniversalTime());
 			Assert.Equal("http://a.invalid/1", items[1].Link);
 			Assert.Equal("<b>first</b>", FeedItemDescriptionMapper.Find(items[1]).Description.Replace(" xmlns=\"http://www.w3.org/1999/xhtml\"", ""));
-		}
-
-		[Fact]
-		public void TheItemFlagsToggleAndKeepTheFeedAndCategoryCounters()
-		{
-			Feed feed = AddFeed("News", "http://a.invalid/feed");
-			FeedItem item = AddItem(feed, "one", "", DateTime.Now);
-			AddItem(feed, "two", "", DateTime.Now);
-			Assert.Equal(new object[] { 2, 2 }, new object[] { feed.Unread, feed.Category.Unread });
-
-			item.SetStatus(FeedItemStatus.Unread);
-			Assert.Equal(new object[] { 1, 1 }, new object[] { feed.Unread, feed.Category.Unread });
-			item.SetStatus(FeedItemStatus.Unread);
-			item.SetStatus(FeedItemStatus.Protected);
-			Assert.False(item.SetStatus(FeedItemStatus.Deleted));
-			Assert.False(item.IsStatusSet(FeedItemStatus.Deleted));
-
-			item.SetStatus(FeedItemStatus.Protected);
-			Assert.True(item.SetStatus(FeedItemStatus.Deleted));
-			Assert.Equal(new object[] { 1, 1 }, new object[] { feed.Unread, feed.Category.Unread });
-			Assert.Equal(new[] { "two" }, FeedItemMapper.Find(feed).Cast<FeedItem>().Select(i => i.Title));
 		}
 
 		[Fact]

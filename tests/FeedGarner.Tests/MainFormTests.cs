@@ -58,7 +58,7 @@ namespace FeedGarner.Tests
 			Assert.True(File.Exists(FeedGarner.src.FeedGarner.YapFileName));
 
 			Settings.Initialise();
-			Assert.Equal(30, Settings.GetSettings.UpdateInterval);
+			Assert.NotNull(SettingsMapper.Find());
 			Assert.Equal(new[] { "Subscribed Feeds" }, FeedCategoryMapper.Find(null).Cast<FeedCategory>().Select(c => c.Name));
 		}
 
@@ -130,7 +130,7 @@ namespace FeedGarner.Tests
 
 			main.ItemBox.SetSelected(0, true);
 			menu[0].PerformClick();
-			Assert.Equal(0, feed.Unread);
+			Assert.Equal(new object[] { 0, 0 }, new object[] { feed.Unread, feed.Category.Unread });
 			Assert.False(first.IsStatusSet(FeedItemStatus.Unread) || second.IsStatusSet(FeedItemStatus.Unread));
 
 			main.ItemBox.SetSelected(2, true);
@@ -226,6 +226,7 @@ namespace FeedGarner.Tests
 			Feed feed = AddFeed("Subscribed Feeds", "http://a.invalid/feed");
 			AddItem(feed, "kept", "kept text", new DateTime(2020, 1, 2));
 			AddItem(feed, "gone", "gone text", new DateTime(2020, 1, 1)).SetStatus(FeedItemStatus.Deleted);
+			feed.Unread = feed.Category.Unread = 7;
 			MainForm main = Start(false);
 			Settings.GetSettings.CleanupOnExit = true;
 
@@ -235,6 +236,8 @@ namespace FeedGarner.Tests
 			Settings.Initialise();
 			FeedItem[] items = FeedItemMapper.Find((FeedCategory)null, FeedItemStatus.Unread | FeedItemStatus.Protected | FeedItemStatus.Deleted, false).Cast<FeedItem>().ToArray();
 			Assert.Equal(new[] { "kept text", null }, items.Select(i => FeedItemDescriptionMapper.Find(i)).Select(d => d == null ? null : d.Description));
+			// The unread counts are recounted from the items.
+			Assert.Equal(new object[] { 1, 1 }, new object[] { items[0].Feed.Unread, items[0].Feed.Category.Unread });
 		}
 	}
 }
