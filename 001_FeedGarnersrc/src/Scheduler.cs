@@ -171,7 +171,7 @@ namespace FeedGarner.src
 
 			// For index 0 or the updated feed, the item list is repopulated. Otherwise only the
 			// feed and category boxes are redrawn. Both run on the form's thread; BeginInvoke does not
-			// wait for it, which Shutdown may be holding while it waits for this update.
+			// wait for that thread, which may be in Shutdown waiting for this update.
 			if (form.FeedBox.SelectedIndex == 0 || feed == (Feed) form.FeedBox.SelectedItem)
 			{
 				form.BeginInvoke(new System.Windows.Forms.MethodInvoker(form.ItemBox.Populate));
