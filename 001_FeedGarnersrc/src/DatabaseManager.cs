@@ -61,6 +61,8 @@ namespace FeedGarner.src
                 File.Delete("FeedGarner.yap.tmp");
                 File.Delete("FeedGarner.yap.bak");
 
+                // A database that cannot be opened fails the vacuum, so no empty copy replaces it.
+                GetSession();
                 session = com.db4o.Db4o.openFile("FeedGarner.yap.tmp");
                 
                 Settings s = SettingsMapper.Find();

@@ -44,12 +44,14 @@ namespace FeedGarner.src
             Feed f = item.Feed;
             FileStream writer = null;
             WebResource stream = null;
+            string path = null;
 
             try
             {
                 stream = new WebResource(uri, f.UserName, f.Password);
 
-                writer = new FileStream(GetDownloadPath(), FileMode.Create);
+                path = GetDownloadPath();
+                writer = new FileStream(path, FileMode.Create);
                 byte[] buffer = new byte[DownloadBufferSize];
 
                 int count;
@@ -58,6 +60,14 @@ namespace FeedGarner.src
             }
             catch (Exception e)
             {
+                // A download that fails partway leaves no truncated file behind.
+                if (writer != null)
+                {
+                    writer.Close();
+                    writer = null;
+                    File.Delete(path);
+                }
+
                 if (Settings.GetSettings.UseLog)
                     ErrorLog.Log("Enclosure.Download", e.Message);
             }
@@ -73,10 +83,16 @@ namespace FeedGarner.src
 
         public string GetDownloadPath()
         {
-            string path = Path.Combine(Settings.GetSettings.DownloadFolder, item.Feed.Title);
+            string title = item.Feed.Title;
 
             foreach (char c in FeedGarner.InvalidPathCharacters)
-                path = path.Replace(c, '_');
+                title = title.Replace(c, '_');
+
+            string path = Path.Combine(Settings.GetSettings.DownloadFolder, title);
+
+            // The title names one folder directly inside the download folder; "." and ".." do not.
+            if (Path.GetDirectoryName(Path.GetFullPath(path)) != Path.GetFullPath(Path.Combine(Settings.GetSettings.DownloadFolder, ".")))
+                throw new IOException("No folder inside the download folder is named " + title);
 
             if (!Directory.Exists(path))
                 Directory.CreateDirectory(path);

@@ -259,17 +259,19 @@ namespace FeedGarner.src
             bool valid = true;
 
 
-            // The name is assigned before the Exists check so the new name is tested. A rejected
-            // Add leaves the in-memory object holding that name.
-            this.category.Name = this.nameTextBox.Text;
+            // A name that another category holds is refused for Add and Edit alike. The name is
+            // assigned only once accepted, so a refused Edit leaves the category as it was.
+            ArrayList named = FeedCategoryMapper.Find(this.nameTextBox.Text);
+            named.Remove(this.category);
 
-            if(action == FormAction.Add && FeedCategoryMapper.Exists(this.category))
+            if(named.Count > 0)
             {
                 // don't allow the user to insert this value
                 valid = false;
             }
             else
             {
+                this.category.Name = this.nameTextBox.Text;
                 FeedCategoryMapper.Save(this.category);
             }
 

@@ -218,7 +218,7 @@ namespace FeedGarner.src
 		/// </summary>
 		public static char[] InvalidPathCharacters = new char[]
 			{
-				'"', '<', '>', '|', ':'
+				'"', '<', '>', '|', ':', '/', '\\'
 			};
 
 		#endregion

@@ -106,8 +106,12 @@ namespace FeedGarner.src
 			else if (isUnread)
 			{
 				// An unread item loses its unread count when it is marked read (Unread toggled
-				// off) or deleted.
-				if ((status == FeedItemStatus.Unread) || (status == FeedItemStatus.Deleted))
+				// off) or deleted, and gets it back when its deletion is toggled off.
+				if ((status == FeedItemStatus.Deleted) && IsStatusSet(FeedItemStatus.Deleted))
+				{
+					changeUnread = +1;
+				}
+				else if ((status == FeedItemStatus.Unread) || (status == FeedItemStatus.Deleted))
 				{
 					changeUnread = -1;
 				}

@@ -85,8 +85,9 @@ namespace FeedGarner.src
 						break;
 					default:
 						// Skip passes over the element and all its children, so outlines are only
-						// reached inside opml, body or outline.
+						// reached inside opml, body or outline. Any other root ends at end of file.
 						reader.Skip();
+						go = !reader.EOF;
 						break;
 				}
 			}

@@ -165,6 +165,8 @@ namespace FeedGarner.src
 				}
 			}
 
+			// Past the closing tag, channel elements are the feed's again.
+			if (reader.NodeType == XmlNodeType.EndElement) itemElement = false;
 			return reader.Read();
 		}
 

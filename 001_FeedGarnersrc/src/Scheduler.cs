@@ -106,7 +106,8 @@ namespace FeedGarner.src
 		/// <param name="feed">The next feed to update.</param>
 		public void SetNext(Feed feed)
 		{
-			ThreadPool.QueueUserWorkItem(new WaitCallback(DoSetNext), feed);
+			// Under the scheduler's lock, no timer update runs between Stop and Start or moves feedIndex.
+			ThreadPool.QueueUserWorkItem(delegate(object feedObject) { lock (this) DoSetNext(feedObject); }, feed);
 		}
 
 		/// <summary>

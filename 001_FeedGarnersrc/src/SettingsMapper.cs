@@ -26,7 +26,8 @@ namespace FeedGarner.src
 			}
 			catch (Exception e)
 			{
-				if (Settings.GetSettings.UseLog) ErrorLog.Log("SettingsMapper.Find", e.Message);
+				// Before any settings exist, the failure is logged as the default settings say.
+				if (Settings.GetSettings == null || Settings.GetSettings.UseLog) ErrorLog.Log("SettingsMapper.Find", e.Message);
 			}
 
 			return settings;

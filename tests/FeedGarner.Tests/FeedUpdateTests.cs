@@ -31,7 +31,7 @@ namespace FeedGarner.Tests
 			+ "<pubDate>Mon, 14 Dec 2026 08:00:00 GMT</pubDate>"
 			+ "<item><title>Older</title><link>http://a.invalid/1</link><description>&lt;b&gt;first&lt;/b&gt;</description><pubDate>Sun, 13 Dec 2026 07:00:00 GMT</pubDate></item>"
 			+ "<item><title>Newer</title><link>http://a.invalid/2</link><description>second</description><pubDate>Mon, 14 Dec 2026 07:00:00 GMT</pubDate></item>"
-			+ "</channel></rss>";
+			+ "<lastBuildDate>Mon, 14 Dec 2026 09:00:00 GMT</lastBuildDate></channel></rss>";
 
 		public const string Rss1 = "<?xml version=\"1.0\"?><rdf:RDF xmlns:rdf=\"http://www.w3.org/1999/02/22-rdf-syntax-ns#\" xmlns=\"http://purl.org/rss/1.0/\" xmlns:dc=\"http://purl.org/dc/elements/1.1/\">"
 			+ "<channel rdf:about=\"http://a.invalid/\"><title>Rss One</title><link>http://a.invalid/</link><description>about</description><dc:date>2026-12-14T08:00:00Z</dc:date>"
@@ -71,18 +71,21 @@ namespace FeedGarner.Tests
 		{
 			string episode = "<item><title>Episode</title><description>first</description>"
 				+ "<enclosure url=\"" + server.Root + "ep1.mp3\" length=\"5\" type=\"audio/mpeg\"/></item>";
-			server.Pages["feed.xml"] = "<rss><channel><title>My: Show</title>" + episode + "</channel></rss>";
+			server.Pages["feed.xml"] = "<rss><channel><title>../My: Show</title>" + episode + "</channel></rss>";
 			server.Pages["ep1.mp3"] = "sound";
+			server.Pages["ep2.mp3"] = "cut short";
+			server.CutShort.Add("ep2.mp3");
 
 			Feed feed = Update(AddFeed("Podcasts", server.Root + "feed.xml"));
-			// A new item after the stored one.
-			server.Pages["feed.xml"] = "<rss><channel><title>My: Show</title>" + episode + "<item><title>Next</title><description>its own</description></item></channel></rss>";
+			// A new item after the stored one; its download fails partway.
+			server.Pages["feed.xml"] = "<rss><channel><title>../My: Show</title>" + episode + "<item><title>Next</title><description>its own</description>"
+				+ "<enclosure url=\"" + server.Root + "ep2.mp3\"/></item></channel></rss>";
 			Update(feed);
 
-			Enclosure enclosure = (Enclosure)EnclosureMapper.Find(feed).Cast<object>().Single();
-			Assert.Equal("Episode", enclosure.Item.Title);
-			Assert.Equal("sound", File.ReadAllText(Path.Combine(Folder, "Podcasts", "My_ Show", "ep1.mp3")));
+			Assert.Equal(new[] { "Episode", "Next" }, EnclosureMapper.Find(feed).Cast<Enclosure>().Select(e => e.Item.Title));
+			Assert.Equal("sound", File.ReadAllText(Path.Combine(Folder, "Podcasts", ".._My_ Show", "ep1.mp3")));
 			Assert.Single(server.Requests, "/ep1.mp3");
+			Assert.False(File.Exists(Path.Combine(Folder, "Podcasts", ".._My_ Show", "ep2.mp3")));
 			FeedItem[] items = FeedItemMapper.Find(feed).Cast<FeedItem>().OrderBy(i => i.Title).ToArray();
 			Assert.Equal(new[] { "Episode", "Next" }, items.Select(i => i.Title));
 			Assert.Equal("its own", FeedItemDescriptionMapper.Find(items[1]).Description);
@@ -102,6 +105,11 @@ namespace FeedGarner.Tests
 
 			Assert.Equal(new[] { "http://a.invalid/one", "http://a.invalid/two" }, parser.Feeds.Cast<Feed>().Select(f => f.Link));
 			Assert.Equal(new[] { "http://a.invalid/one", "http://a.invalid/two" }, parser.Feeds.Cast<Feed>().Select(f => f.Title));
+
+			// A file that is no OPML holds no feeds.
+			File.WriteAllText("feed.xml", Rss2);
+			Assert.True(System.Threading.Tasks.Task.Run(() => parser.Parse("feed.xml")).Wait(5000));
+			Assert.Empty(parser.Feeds);
 		}
 
 		[Fact]

@@ -65,6 +65,8 @@ namespace FeedGarner.Tests
 			Click(form, "okButton");
 			FeedCategory blogs = (FeedCategory)FeedCategoryMapper.Find("Blogs").Cast<object>().Single();
 
+			Assert.True(StaysOpenOnOk(new FeedCategoryForm(FormAction.Edit, blogs), "nameTextBox", "News"));
+			Assert.Equal("Blogs", blogs.Name);
 			form = Open(new FeedCategoryForm(FormAction.Edit, blogs));
 			Find(form, "nameTextBox").Text = "Weblogs";
 			Click(form, "okButton");

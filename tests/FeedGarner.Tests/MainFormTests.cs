@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using FeedGarner.src;
 using Xunit;
@@ -60,6 +61,17 @@ namespace FeedGarner.Tests
 			Settings.Initialise();
 			Assert.NotNull(SettingsMapper.Find());
 			Assert.Equal(new[] { "Subscribed Feeds" }, FeedCategoryMapper.Find(null).Cast<FeedCategory>().Select(c => c.Name));
+
+			// A first start on a file that is no database builds the default settings and logs why;
+			// cleanup leaves the file as it was.
+			DatabaseManager.Shutdown();
+			File.WriteAllText(FeedGarner.src.FeedGarner.YapFileName, "not a database");
+			typeof(Settings).GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Settings.Initialise();
+			Assert.Equal(30, Settings.GetSettings.UpdateInterval);
+			Assert.Contains("SettingsMapper.Find", File.ReadAllText("Errors.log"));
+			DatabaseManager.Vacuum();
+			Assert.Equal("not a database", File.ReadAllText(FeedGarner.src.FeedGarner.YapFileName));
 		}
 
 		[Fact]
@@ -100,7 +112,7 @@ namespace FeedGarner.Tests
 		public void ReadingAnItemShowsItsDescriptionAndEnclosuresAndLowersTheUnreadCounts()
 		{
 			Feed feed = AddFeed("Subscribed Feeds", "http://a.invalid/feed");
-			FeedItem item = AddItem(feed, "Story", "the <b>story</b>", new DateTime(2020, 1, 1));
+			FeedItem item = AddItem(feed, "Story", "the <b>story</b><script>alert(1)</script>", new DateTime(2020, 1, 1));
 			Enclosure enclosure = new Enclosure();
 			enclosure.Item = item;
 			enclosure.Uri = "http://a.invalid/episode.mp3";
@@ -113,6 +125,7 @@ namespace FeedGarner.Tests
 			SHDocVw.WebBrowser browser = (SHDocVw.WebBrowser)Find(main, "htmlControl").Controls[0];
 			Assert.Contains("Story</a><br />http://a.invalid/feed - ", browser.DocumentHtml);
 			Assert.Contains("the <b>story</b>", browser.DocumentHtml);
+			Assert.DoesNotContain("script", browser.DocumentHtml);
 			Assert.False(item.IsStatusSet(FeedItemStatus.Unread));
 			Assert.Equal(new object[] { 0, 0 }, new object[] { feed.Unread, feed.Category.Unread });
 			Assert.Equal(new[] { "episode.mp3" }, ((ListBox)Find(main, "enclosureBox")).Items.Cast<object>().Select(o => o.ToString()));

@@ -114,6 +114,8 @@ namespace FeedGarner.Tests
 	{
 		public readonly Dictionary<string, string> Pages = new Dictionary<string, string>();
 		public readonly List<string> Requests = new List<string>();
+		/// <summary>Paths whose reply is cut short: the connection is reset halfway through the body.</summary>
+		public readonly List<string> CutShort = new List<string>();
 		private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 
 		public WebServer()
@@ -149,6 +151,14 @@ namespace FeedGarner.Tests
 							+ "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
 						byte[] headBytes = Encoding.ASCII.GetBytes(head);
 						stream.Write(headBytes, 0, headBytes.Length);
+						if (CutShort.Contains(path.TrimStart('/')))
+						{
+							stream.Write(body, 0, body.Length / 2);
+							Thread.Sleep(200);
+							client.Client.LingerState = new LingerOption(true, 0);
+							client.Client.Close();
+							continue;
+						}
 						stream.Write(body, 0, body.Length);
 					}
 				}
