@@ -83,15 +83,16 @@ namespace FeedGarner.src
 
         public string GetDownloadPath()
         {
+            string folder = Settings.GetSettings.DownloadFolder;
             string title = item.Feed.Title;
 
             foreach (char c in FeedGarner.InvalidPathCharacters)
                 title = title.Replace(c, '_');
 
-            string path = Path.Combine(Settings.GetSettings.DownloadFolder, title);
+            string path = Path.Combine(folder, title);
 
             // The title names one folder directly inside the download folder; "." and ".." do not.
-            if (Path.GetDirectoryName(Path.GetFullPath(path)) != Path.GetFullPath(Path.Combine(Settings.GetSettings.DownloadFolder, ".")))
+            if (Path.GetDirectoryName(Path.GetFullPath(path)) != Path.GetFullPath(Path.Combine(folder, ".")))
                 throw new IOException("No folder inside the download folder is named " + title);
 
             if (!Directory.Exists(path))

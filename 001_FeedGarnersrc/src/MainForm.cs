@@ -41,6 +41,8 @@ namespace FeedGarner.src
 		private Qios.DevSuite.Components.QStatusBarPanel spaceStatusBarPanel;
 		private Qios.DevSuite.Components.QStatusBarPanel feedStatusBarPanel;
 		private IEControl.HtmlControl htmlControl;
+		/// <summary>Strips script and active markup from the descriptions that feeds supply.</summary>
+		private static readonly Ganss.Xss.HtmlSanitizer descriptionSanitizer = new Ganss.Xss.HtmlSanitizer();
 		private System.Windows.Forms.Splitter hSplitter;
 		private Qios.DevSuite.Components.QPanel categoryPanel;
 		private System.Windows.Forms.Label categoryLabel;
@@ -819,7 +821,7 @@ namespace FeedGarner.src
 		public void RenderDescription( FeedItem item, FeedItemDescription description )
 		{
 			string html = @"<table width=""100%"" cellspacing=""0"" cellpadding=""0"" border=""0""><tbody><tr><td bgcolor=""DarkSeaGreen"" height=""10%""><font face=""Verdana"" size=2><strong><a href=""{0}"">{1}</a><br />{2} - {3}</strong></font></td><tr /><tr><td valign=""top"" align=""left""><font face=""Verdana"" size=2><br /> {4}</font></td></tr></tbody></table>";
-			this.htmlControl.Html = string.Format( html, WebUtility.HtmlEncode( item.Link ), WebUtility.HtmlEncode( item.Title ), WebUtility.HtmlEncode( item.Feed.Title ), item.PubDate.ToString("r"), (description != null ? new Ganss.Xss.HtmlSanitizer().Sanitize( description.Description ) : null) );
+			this.htmlControl.Html = string.Format( html, WebUtility.HtmlEncode( item.Link ), WebUtility.HtmlEncode( item.Title ), WebUtility.HtmlEncode( item.Feed.Title ), item.PubDate.ToString("r"), (description != null ? descriptionSanitizer.Sanitize( description.Description ) : null) );
 			this.htmlControl.Navigate(null);
 		}
 
