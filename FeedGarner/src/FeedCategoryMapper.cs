@@ -132,7 +132,7 @@ namespace FeedGarner.src
 				result = false;
 				if(Settings.GetSettings.UseLog)
 				{
-					ErrorLog.Log("FeeCategorydMapper.Delete", ex.Message);
+					ErrorLog.Log("FeedCategoryMapper.Delete", ex.Message);
 				}
 			}
 			return result;

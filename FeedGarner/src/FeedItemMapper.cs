@@ -248,7 +248,7 @@ namespace FeedGarner.src
 			{
 				deleted = false;
 				if (Settings.GetSettings.UseLog)
-					ErrorLog.Log("FeedMapper.Delete", ex.Message);
+					ErrorLog.Log("FeedItemMapper.Delete", ex.Message);
 			}
 
 			return deleted;

@@ -34,7 +34,7 @@ namespace FeedGarner.src
 			{
 				// Errors are logged, not thrown. File.Create has already truncated the file, so it
 				// may be left partly written.
-				if (Settings.GetSettings.UseLog) ErrorLog.Log("OpmlDeserialiser.DoDeserialise", e.Message);
+				if (Settings.GetSettings.UseLog) ErrorLog.Log("OpmlSerialiser.Serialise", e.Message);
 			}
 			finally
 			{

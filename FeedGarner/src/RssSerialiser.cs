@@ -67,7 +67,6 @@ namespace FeedGarner.src
 		/// </summary>
 		private void DoSerialise()
 		{
-			int i = 0;
 			// Reading past the root start tag means the outermost case is reached only at the
 			// closing root tag.
 			bool go = reader.Read();
