@@ -24,7 +24,7 @@ namespace FeedGarner.src
         {
             if (session == null)
             {
-                session = com.db4o.Db4o.openFile("FeedGarner.yap");
+                session = com.db4o.Db4o.openFile(FeedGarner.YapFileName);
             }
 
             return session;
@@ -58,12 +58,12 @@ namespace FeedGarner.src
 
             try
             {
-                File.Delete("FeedGarner.yap.tmp");
-                File.Delete("FeedGarner.yap.bak");
+                File.Delete(FeedGarner.TempYapFileName);
+                File.Delete(FeedGarner.BackupYapFileName);
 
                 // A database that cannot be opened fails the vacuum, so no empty copy replaces it.
                 GetSession();
-                session = com.db4o.Db4o.openFile("FeedGarner.yap.tmp");
+                session = com.db4o.Db4o.openFile(FeedGarner.TempYapFileName);
                 
                 Settings s = SettingsMapper.Find();
                 session.set(s);
@@ -130,8 +130,8 @@ namespace FeedGarner.src
                 
                 if (success)
                 {
-                    File.Move("FeedGarner.yap", "FeedGarner.yap.bak");
-                    File.Move("FeedGarner.yap.tmp", "FeedGarner.yap");
+                    File.Move(FeedGarner.YapFileName, FeedGarner.BackupYapFileName);
+                    File.Move(FeedGarner.TempYapFileName, FeedGarner.YapFileName);
                 }
             }
         }

@@ -217,7 +217,7 @@ namespace FeedGarner.src
 			else
 			{
 				// Create a default category
-				FeedCategory category = FeedCategoryMapper.Create("Subscribed Feeds");
+				FeedCategory category = FeedCategoryMapper.Create(FeedGarner.SubscribedCategoryName);
 				this.Items.Add(category);
 			}
 			// The count excludes the summary row itself.

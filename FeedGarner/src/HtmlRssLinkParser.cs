@@ -16,10 +16,10 @@ namespace FeedGarner.src
 		public HtmlRssLinkParser()
 		{
 			feedList = new ArrayList();
-			htmlRegex = new Regex("<html.*>", RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
+			htmlRegex = new Regex(FeedGarner.HtmlRssLinkHtmlPattern, RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 			// Matches only link elements with exactly four double-quoted attributes, in any order;
 			// a tag with three or five attributes, or single-quoted values, is skipped.
-			linkRegex = new Regex("<\\s*link\\s+(\\S+)=\\s*\\\"([^\"]+)\\\"\\s*(\\S+)=\\s*\\\"([^\"]+)\\\"\\s*(\\S+)=\\s*\\\"([^\"]+)\\\"\\s*(\\S+)=\\s*\\\"([^\"]+)\\\"\\s*/?>", RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
+			linkRegex = new Regex(FeedGarner.HtmlRssLinkPattern, RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 		}
 
 		public ArrayList Feeds
@@ -92,16 +92,16 @@ namespace FeedGarner.src
 					xValueLower = xValue.ToLower();
 					switch (xName)
 					{
-						case "rel":
-							isRssLinkElement &= xValueLower == "alternate";
+						case FeedGarner.HtmlRssLinkRelAttribute:
+							isRssLinkElement &= xValueLower == FeedGarner.HtmlRssLinkRelValue;
 							break;
-						case "type":
-							isRssLinkElement &= xValueLower == "application/rss+xml" || xValueLower == "application/atom+xml";
+						case FeedGarner.HtmlRssLinkTypeAttribute:
+							isRssLinkElement &= xValueLower == FeedGarner.HtmlRssLinkTypeRssValue || xValueLower == FeedGarner.HtmlRssLinkTypeAtomValue;
 							break;
-						case "title":
+						case FeedGarner.HtmlRssLinkTitleAttribute:
 							feed.Title = xValue;
 							break;
-						case "href":
+						case FeedGarner.HtmlRssLinkHrefAttribute:
 							feed.Link = xValue;
 							break;
 						// Any attribute other than rel, type, title or href rejects the whole

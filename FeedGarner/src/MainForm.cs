@@ -725,7 +725,7 @@ namespace FeedGarner.src
 		private void OnFileImport()
 		{
 			OpenFileDialog dialog = new OpenFileDialog();
-			dialog.Filter = "OPML files (*.opml)|*.opml|XML files (*.xml)|*.xml|All files (*.*)|*.*";
+			dialog.Filter = FeedGarner.OpmlFileFilter;
 			dialog.RestoreDirectory = true;
 			dialog.InitialDirectory = ".";
 
@@ -735,7 +735,7 @@ namespace FeedGarner.src
 				parser.Parse( dialog.FileName );
 				if ( parser.Feeds.Count > 0 )
 				{
-					FeedCategory cat = FeedCategoryMapper.Create("Imported Feeds");
+					FeedCategory cat = FeedCategoryMapper.Create(FeedGarner.ImportedCategoryName);
 
 					foreach ( Feed f in parser.Feeds )
 					{
@@ -760,7 +760,7 @@ namespace FeedGarner.src
 		private void OnFileExport()
 		{
 			SaveFileDialog dialog = new SaveFileDialog();
-			dialog.Filter = "OPML files (*.opml)|*.opml|XML files (*.xml)|*.xml|All files (*.*)|*.*";
+			dialog.Filter = FeedGarner.OpmlFileFilter;
 			dialog.RestoreDirectory = true;
 			dialog.InitialDirectory = ".";
 
@@ -820,8 +820,7 @@ namespace FeedGarner.src
 
 		public void RenderDescription( FeedItem item, FeedItemDescription description )
 		{
-			string html = @"<table width=""100%"" cellspacing=""0"" cellpadding=""0"" border=""0""><tbody><tr><td bgcolor=""DarkSeaGreen"" height=""10%""><font face=""Verdana"" size=2><strong><a href=""{0}"">{1}</a><br />{2} - {3}</strong></font></td><tr /><tr><td valign=""top"" align=""left""><font face=""Verdana"" size=2><br /> {4}</font></td></tr></tbody></table>";
-			this.htmlControl.Html = string.Format( html, WebUtility.HtmlEncode( item.Link ), WebUtility.HtmlEncode( item.Title ), WebUtility.HtmlEncode( item.Feed.Title ), item.PubDate.ToString("r"), (description != null ? descriptionSanitizer.Sanitize( description.Description ) : null) );
+			this.htmlControl.Html = string.Format( FeedGarner.FeedItemDescriptionRenderFormat, WebUtility.HtmlEncode( item.Link ), WebUtility.HtmlEncode( item.Title ), WebUtility.HtmlEncode( item.Feed.Title ), item.PubDate.ToString("r"), (description != null ? descriptionSanitizer.Sanitize( description.Description ) : null) );
 			this.htmlControl.Navigate(null);
 		}
 

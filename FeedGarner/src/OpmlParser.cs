@@ -74,13 +74,13 @@ namespace FeedGarner.src
 				// the default branch.
 				switch (String.IsInterned(reader.LocalName))
 				{
-					case "opml":
+					case FeedGarner.OpmlOpmlElement:
 						go = ProcessOpmlElement();
 						break;
-					case "outline":
+					case FeedGarner.OpmlOutlineElement:
 						go = ProcessOutlineElement();
 						break;
-					case "body":
+					case FeedGarner.OpmlBodyElement:
 						go = ProcessBodyElement();
 						break;
 					default:
@@ -118,15 +118,15 @@ namespace FeedGarner.src
 				{
 					switch (String.IsInterned(reader.Name))
 					{
-						case "type":
+						case FeedGarner.OpmlOutlineTypeAttribute:
 							// Only an outline whose type is exactly "rss" is kept. Folder outlines
 							// are still entered because Read does not skip children.
-							isFeed = (reader.Value == "rss");
+							isFeed = (reader.Value == FeedGarner.OpmlOutlineTypeValue);
 							break;
-						case "title":
+						case FeedGarner.OpmlOutlineTitleAttribute:
 							feed.Title = reader.Value;
 							break;
-						case "xmlUrl":
+						case FeedGarner.OpmlOutlineXmlUrlAttribute:
 							feed.Link = reader.Value.Trim();
 							break;
 					}

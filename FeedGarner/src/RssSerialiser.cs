@@ -40,10 +40,10 @@ namespace FeedGarner.src
 					// LastRead unchanged.
 					switch (String.IsInterned(reader.LocalName))
 					{
-						case "rss":
-						case "RDF":
-						case "Channel":
-						case "feed":
+						case FeedGarner.RssOutermostElement:
+						case FeedGarner.Rss1_0OutermostElement:
+						case FeedGarner.Rss1_1OutermostElement:
+						case FeedGarner.AtomOutermostElement:
 							DoSerialise();
 							break;
 						default:
@@ -78,31 +78,31 @@ namespace FeedGarner.src
 				reader.MoveToContent();
 				switch (String.IsInterned(reader.LocalName))
 				{
-					case "channel":
+					case FeedGarner.RssChannelElement:
 						go = ProcessRssChannelElement();
 						break;
-					case "rss": case "RDF": case "Channel": case "feed":
+					case FeedGarner.RssOutermostElement: case FeedGarner.Rss1_0OutermostElement: case FeedGarner.Rss1_1OutermostElement: case FeedGarner.AtomOutermostElement:
 						go = ProcessOutermostElement();
 						break;
-					case "item": case "entry":
+					case FeedGarner.RssItemElement: case FeedGarner.AtomItemElement:
 						go = ProcessItemElement();
 						break;
-					case "items":
+					case FeedGarner.Rss1_0ItemsElement:
 						go = ProcessItemsElement();
 						break;
-					case "title":
+					case FeedGarner.RssChannelTitleElement:
 						go = ProcessTitleElement();
 						break;
-					case "link":
+					case FeedGarner.RssItemLinkElement:
 						go = ProcessLinkElement();
 						break;
-					case "description": case "tagline": case "content": case "encoded":
+					case FeedGarner.RssChannelDescriptionElement: case FeedGarner.AtomChannelDescriptionElement: case FeedGarner.AtomItemContentElement: case FeedGarner.AtomItemContentEncodedElement:
 						go = ProcessDescriptionElement();
 						break;
-					case "pubDate": case "lastBuildDate": case "modified": case "date":
+					case FeedGarner.RssChannelPubDateElement: case FeedGarner.RssChannelLastBuildDateElement: case FeedGarner.AtomItemPubDateElement: case FeedGarner.RssDublinCoreDateElement:
 						go = ProcessDateElement();
 						break;
-					case "enclosure":
+					case FeedGarner.RssEnclosureElement:
 						go = ProcessEnclosureElement();
 						break;
 					default:
@@ -214,7 +214,7 @@ namespace FeedGarner.src
 		private bool ProcessDescriptionElement()
 		{
 			// XHTML content keeps its markup; any other type is read as plain text.
-			string s = (reader.GetAttribute("type") == "application/xhtml+xml")
+			string s = (reader.GetAttribute(FeedGarner.RssDescriptionTypeAttribute) == FeedGarner.RssDescriptionTypeXhtmlValue)
 				? reader.ReadInnerXml()
 				: reader.ReadElementString();
 
@@ -283,7 +283,7 @@ namespace FeedGarner.src
 		
 			// Enclosures are gathered only when PodCatch is on and a url is present. They wait for
 			// the item's closing tag.
-			if (Settings.GetSettings.PodCatch && (uri = reader.GetAttribute("url")) != null)
+			if (Settings.GetSettings.PodCatch && (uri = reader.GetAttribute(FeedGarner.RssEnclosureUrlAttribute)) != null)
 			{
 				Enclosure enclosure = new Enclosure();
 				enclosure.Item = item;

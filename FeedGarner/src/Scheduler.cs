@@ -165,7 +165,7 @@ namespace FeedGarner.src
 		private void Execute(object feedObject)
 		{
 			Feed feed = (Feed) feedObject;
-			form.FeedStatusBarPanel.Text = String.Format("Updating {0}...", feed.Title);
+			form.FeedStatusBarPanel.Text = String.Format(FeedGarner.FeedUpdatingMessageFormat, feed.Title);
 			RssSerialiser serialiser = new RssSerialiser();
 			serialiser.Serialise(feed);
 			DatabaseManager.Commit();
@@ -183,7 +183,7 @@ namespace FeedGarner.src
 				form.BeginInvoke(new System.Windows.Forms.MethodInvoker(form.CategoryBox.Refresh));
 			}
 
-			form.FeedStatusBarPanel.Text = String.Format("{0} updated", feed.Title);
+			form.FeedStatusBarPanel.Text = String.Format(FeedGarner.FeedUpdatedMessageFormat, feed.Title);
 			// Updates run from DoSetNext happen after Stop, so they do not rearm the timer; Start
 			// does that afterwards.
 			if (scheduling) PrepareNext();

@@ -118,7 +118,7 @@ namespace FeedGarner.src
 				settings.useProxy = false;
 				settings.useIEProxy = true;
 				// The relative path resolves against the process's current working directory.
-				settings.downloadFolder = @".\Podcasts";
+				settings.downloadFolder = FeedGarner.PodcastDefaultDownloadFolder;
 				// The defaults are stored so the next start loads them instead of rebuilding them.
 				SettingsMapper.Save(settings);
 			}
