@@ -70,9 +70,7 @@ namespace FeedGarner.src
 			while (go)
 			{
 				reader.MoveToContent();
-				// IsInterned returns null for a name outside the intern pool, and null falls to
-				// the default branch.
-				switch (String.IsInterned(reader.LocalName))
+				switch (reader.LocalName)
 				{
 					case FeedGarner.OpmlOpmlElement:
 						go = ProcessOpmlElement();
@@ -116,7 +114,7 @@ namespace FeedGarner.src
 
 				while (reader.MoveToNextAttribute())
 				{
-					switch (String.IsInterned(reader.Name))
+					switch (reader.Name)
 					{
 						case FeedGarner.OpmlOutlineTypeAttribute:
 							// Only an outline whose type is exactly "rss" is kept. Folder outlines

@@ -38,7 +38,7 @@ namespace FeedGarner.src
 				{
 					// Only these root names are parsed. Any other root leaves the feed unsaved and
 					// LastRead unchanged.
-					switch (String.IsInterned(reader.LocalName))
+					switch (reader.LocalName)
 					{
 						case FeedGarner.RssOutermostElement:
 						case FeedGarner.Rss1_0OutermostElement:
@@ -76,7 +76,7 @@ namespace FeedGarner.src
 			while (go)
 			{
 				reader.MoveToContent();
-				switch (String.IsInterned(reader.LocalName))
+				switch (reader.LocalName)
 				{
 					case FeedGarner.RssChannelElement:
 						go = ProcessRssChannelElement();
