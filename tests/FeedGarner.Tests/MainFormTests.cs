@@ -8,7 +8,7 @@ using Xunit;
 
 namespace FeedGarner.Tests
 {
-	/// <summary>The main window's jobs, as its lists, menus, scheduler and closing join them.</summary>
+	/// <summary>The main window, driven through its lists, menus, scheduler and closing.</summary>
 	public class MainFormTests : DatabaseTest
 	{
 		private const string Rss = "<rss version=\"2.0\"><channel><title>{0}</title>"
